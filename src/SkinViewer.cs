@@ -365,10 +365,8 @@ public class SkinViewer : MonoBehaviour {
             // Setting the parent this way keeps the world transform, so the scale is reset to one
             // on the next lines to undo any change from the layout parent.
             newButton.transform.parent = buttonList;
-            // Strips the folder prefix so the button shows only the file name; the prefix mixes
-            // "/" and "\\" to match the path shape that GetFiles returns here, so changing either
-            // separator leaves the full path on the label.
-            string name = fileLocations[i].ToString().Replace(Application.dataPath + "/Skins\\", string.Empty);
+            // Strips the folder so the button shows only the file name.
+            string name = Path.GetFileName(fileLocations[i].ToString());
             newButton.GetComponentInChildren<Text>().text = name;
             // Copies the loop index so each listener keeps its own value; capturing i directly
             // would make every button use the final value of i.
