@@ -87,9 +87,7 @@ namespace UnityEngine
 
         public Texture GetTexture(string name)
         {
-            Texture value;
-            textures.TryGetValue(name, out value);
-            return value;
+            return Get(textures, name);
         }
 
         public void SetColor(string name, Color value)
@@ -99,8 +97,14 @@ namespace UnityEngine
 
         public Color GetColor(string name)
         {
-            Color value;
-            colors.TryGetValue(name, out value);
+            return Get(colors, name);
+        }
+
+        // What was set under the name, else the type's default.
+        static T Get<T>(Dictionary<string, T> values, string name)
+        {
+            T value;
+            values.TryGetValue(name, out value);
             return value;
         }
     }
