@@ -30,6 +30,9 @@ public class SkinViewer : MonoBehaviour {
     private Material hairMaterial;
     public Renderer hairRenderer; //assign
 
+    // One texture per file, shared by the buttons and materials that show it.
+    private Dictionary<string, Texture2D> images = new Dictionary<string, Texture2D>();
+
     #region Locations
     /// <summary>
     /// The string "None" marks an empty slot. Every load, reload, remove and save checks for this
@@ -722,9 +725,11 @@ public class SkinViewer : MonoBehaviour {
     public Texture2D GetImage(string path)
     {
         // The 1920 size is only a starting value; LoadImage resizes the texture to the decoded
-        // image. If the bytes are not a readable image, the texture keeps its placeholder
-        // contents. A new texture is made on every call and is never destroyed.
-        Texture2D myTexture = new Texture2D(1920, 1920); //default
+        // image. If the bytes are not a readable image, the texture keeps its placeholder or earlier
+        // contents. Each file gets one texture, made on its first call and reloaded on the next.
+        Texture2D myTexture;
+        if (!images.TryGetValue(path, out myTexture))
+            images[path] = myTexture = new Texture2D(1920, 1920); //default
 
         // Throws if the path is missing or unreadable. No exception is caught anywhere on the load
         // path.

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The host's state is static, as Unity's is: one test at a time.
@@ -171,8 +172,13 @@ public class JobTests : IDisposable
     {
         File.WriteAllBytes(Path.Combine(skins, "d.png"), B);
         File.WriteAllBytes(Path.Combine(skins, "e.txt"), A);
-        string screen = Run("reload", "reload");
+        Host host = Start(TextWriter.Null);
+        Texture image = host.viewer.buttonList.GetChild(0).gameObject.GetComponentInChildren<RawImage>().texture;
+        string screen = Run(host, "reload", "click 0", "reload");
         Assert.Contains(Buttons("a.png 4x2", "b.png 2x3", "d.png 2x3"), screen);
+        // Clicks and reloads make no new texture for a file that has one.
+        Assert.Same(image, host.viewer.buttonList.GetChild(0).gameObject.GetComponentInChildren<RawImage>().texture);
+        Assert.Same(image, host.viewer.maleChestRenderer.material.GetTexture("_MainTex"));
     }
 
     [Fact]
