@@ -176,14 +176,11 @@ public class SkinViewer : MonoBehaviour {
             Directory.CreateDirectory(Application.dataPath + "\\Skins\\CustomSkin\\");
         }
 
-        FileInfo file; //dummy
-
-        // Starting here, each slot first deletes any existing target because File.Copy without
+        // Each slot first deletes any existing target because File.Copy without
         // overwrite throws when the target exists. If the source is the same file as the target,
         // the delete removes it before the copy.
         if (lastChestLocation != "None")
         {
-            file = new FileInfo(lastChestLocation);
             if(sexChoice == Sex.Female)
             {
                 if(File.Exists(Application.dataPath + "\\Skins\\CustomSkin\\FemaleChest_Albedo.png"))
@@ -204,7 +201,6 @@ public class SkinViewer : MonoBehaviour {
         {
             // The normal-map slot is saved under a "_Specular" name. Anything that reads these
             // files must use that name.
-            file = new FileInfo(lastChestLocation_N);
             if(sexChoice == Sex.Female)
             {
                 if (File.Exists(Application.dataPath + "\\Skins\\CustomSkin\\FemaleChest_Specular.png"))
@@ -220,7 +216,6 @@ public class SkinViewer : MonoBehaviour {
         }
         if (lastChestLocation_E != "None")
         {
-            file = new FileInfo(lastChestLocation_E);
             if(sexChoice == Sex.Female)
             {
                 if (File.Exists(Application.dataPath + "\\Skins\\CustomSkin\\FemaleChest_Emission.png"))
@@ -239,7 +234,6 @@ public class SkinViewer : MonoBehaviour {
 
         if (lastHeadLocation != "None")
         {
-            file = new FileInfo(lastHeadLocation);
             if(sexChoice == Sex.Female)
             {
                 if (File.Exists(Application.dataPath + "\\Skins\\CustomSkin\\FemaleHead_Albedo.png"))
@@ -255,7 +249,6 @@ public class SkinViewer : MonoBehaviour {
         }
         if (lastHeadLocation_N != "None")
         {
-            file = new FileInfo(lastHeadLocation_N);
             if(sexChoice == Sex.Female)
             {
                 if (File.Exists(Application.dataPath + "\\Skins\\CustomSkin\\FemaleHead_Specular.png"))
@@ -271,7 +264,6 @@ public class SkinViewer : MonoBehaviour {
         }
         if (lastHeadLocation_E != "None")
         {
-            file = new FileInfo(lastHeadLocation_E);
             if(sexChoice == Sex.Female)
             {
                 if (File.Exists(Application.dataPath + "\\Skins\\CustomSkin\\FemaleHead_Emission.png"))
@@ -290,21 +282,18 @@ public class SkinViewer : MonoBehaviour {
         #region Hair
         if (lastHairLocation != "None")
         {
-            file = new FileInfo(lastHairLocation);
             if (File.Exists(Application.dataPath + "\\Skins\\CustomSkin\\FemaleHair_Albedo.png"))
                 File.Delete(Application.dataPath + "\\Skins\\CustomSkin\\FemaleHair_Albedo.png");
             File.Copy(lastHairLocation, Application.dataPath + "\\Skins\\CustomSkin\\FemaleHair_Albedo.png");
         }
         if (lastHairLocation_N != "None")
         {
-            file = new FileInfo(lastHairLocation_N);
             if (File.Exists(Application.dataPath + "\\Skins\\CustomSkin\\FemaleHair_Specular.png"))
                 File.Delete(Application.dataPath + "\\Skins\\CustomSkin\\FemaleHair_Specular.png");
             File.Copy(lastHairLocation_N, Application.dataPath + "\\Skins\\CustomSkin\\FemaleHair_Specular.png");
         }
         if (lastHairLocation_E != "None")
         {
-            file = new FileInfo(lastHairLocation_E);
             if (File.Exists(Application.dataPath + "\\Skins\\CustomSkin\\FemaleHair_Emission.png"))
                 File.Delete(Application.dataPath + "\\Skins\\CustomSkin\\FemaleHair_Emission.png");
             File.Copy(this.lastHairLocation_E, Application.dataPath + "\\Skins\\CustomSkin\\FemaleHair_Emission.png");
@@ -314,21 +303,18 @@ public class SkinViewer : MonoBehaviour {
         #region Hands
         if (lastHandLocation != "None")
         {
-            file = new FileInfo(lastHandLocation);
             if (File.Exists(Application.dataPath + "\\Skins\\CustomSkin\\Hands_Albedo.png"))
                 File.Delete(Application.dataPath + "\\Skins\\CustomSkin\\Hands_Albedo.png");
             File.Copy(lastHandLocation, Application.dataPath + "\\Skins\\CustomSkin\\Hands_Albedo.png");
         }
         if (lastHandLocation_N != "None")
         {
-            file = new FileInfo(lastHandLocation_N);
             if (File.Exists(Application.dataPath + "\\Skins\\CustomSkin\\Hands_Specular.png"))
                 File.Delete(Application.dataPath + "\\Skins\\CustomSkin\\Hands_Specular.png");
             File.Copy(lastHandLocation_N, Application.dataPath + "\\Skins\\CustomSkin\\Hands_Specular.png");
         }
         if (lastHandLocation_E != "None")
         {
-            file = new FileInfo(lastHandLocation_E);
             if (File.Exists(Application.dataPath + "\\Skins\\CustomSkin\\Hands_Emission.png"))
                 File.Delete(Application.dataPath + "\\Skins\\CustomSkin\\Hands_Emission.png");
             File.Copy(this.lastHandLocation_E, Application.dataPath + "\\Skins\\CustomSkin\\Hands_Emission.png");
