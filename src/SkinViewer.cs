@@ -296,7 +296,7 @@ public class SkinViewer : MonoBehaviour {
         {
             if (File.Exists(Application.dataPath + "\\Skins\\CustomSkin\\FemaleHair_Emission.png"))
                 File.Delete(Application.dataPath + "\\Skins\\CustomSkin\\FemaleHair_Emission.png");
-            File.Copy(this.lastHairLocation_E, Application.dataPath + "\\Skins\\CustomSkin\\FemaleHair_Emission.png");
+            File.Copy(lastHairLocation_E, Application.dataPath + "\\Skins\\CustomSkin\\FemaleHair_Emission.png");
         }
         #endregion
 
@@ -317,7 +317,7 @@ public class SkinViewer : MonoBehaviour {
         {
             if (File.Exists(Application.dataPath + "\\Skins\\CustomSkin\\Hands_Emission.png"))
                 File.Delete(Application.dataPath + "\\Skins\\CustomSkin\\Hands_Emission.png");
-            File.Copy(this.lastHandLocation_E, Application.dataPath + "\\Skins\\CustomSkin\\Hands_Emission.png");
+            File.Copy(lastHandLocation_E, Application.dataPath + "\\Skins\\CustomSkin\\Hands_Emission.png");
         }
         #endregion
         // Rebuilds the list, because CustomSkin sits inside Skins. GetFiles is not recursive, so
@@ -355,8 +355,7 @@ public class SkinViewer : MonoBehaviour {
             // on the next lines to undo any change from the layout parent.
             newButton.transform.parent = buttonList;
             // Strips the folder so the button shows only the file name.
-            string name = Path.GetFileName(fileLocations[i].ToString());
-            newButton.GetComponentInChildren<Text>().text = name;
+            newButton.GetComponentInChildren<Text>().text = Path.GetFileName(fileLocations[i]);
             // Copies the loop index so each listener keeps its own value; capturing i directly
             // would make every button use the final value of i.
             int ID = i;
@@ -719,8 +718,7 @@ public class SkinViewer : MonoBehaviour {
 
         // Throws if the path is missing or unreadable. No exception is caught anywhere on the load
         // path.
-        byte[] outFile = File.ReadAllBytes(path);
-        myTexture.LoadImage(outFile);
+        myTexture.LoadImage(File.ReadAllBytes(path));
 
         return myTexture;
     }
